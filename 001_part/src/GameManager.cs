@@ -204,6 +204,23 @@ public class GameManager : MonoBehaviour {
 
     void OnGUI()
     {
+        // The editor's file buttons act on the level file numbered by LevelManager.Levelno.
+        if (mbEditMode)
+        {
+            byte iLevel = byte.Parse(mLevelManager.Levelno);
+            if (GUI.Button(new Rect(10, 10, 100, 40), "Save"))
+            {
+                mLevelManager.SaveElement(iLevel, GameObject.FindGameObjectsWithTag("Object"));
+            }
+            if (GUI.Button(new Rect(120, 10, 100, 40), "Load"))
+            {
+                LoadLevel(iLevel);
+            }
+            if (GUI.Button(new Rect(230, 10, 100, 40), "Clean"))
+            {
+                mLevelManager.CleanLevel(iLevel);
+            }
+        }
     }
 
     /// <summary>

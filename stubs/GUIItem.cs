@@ -9,6 +9,12 @@ public class GUIItem : MonoBehaviour
 	internal GUIItemsManager mManager;
 	protected bool mbPressed;
 
+	/// <summary>An item that comes back into play starts unpressed.</summary>
+	void OnEnable ()
+	{
+		mbPressed = false;
+	}
+
 	protected virtual void Update ()
 	{
 		if (!mManager || !mManager.TakesInput) {

@@ -74,18 +74,15 @@ public static class Scenes
 		GameObject oScore = Effect ("FloatingScore");
 		oScore.AddComponent<TextMesh> ();
 		scrGameManager._oScore = oScore;
-		scrGameManager._oLevelCompleteUp = PopUp ("LevelCleared");
-		scrGameManager._oGameOverPopUp = PopUp ("GameOver");
+		scrGameManager._oLevelCompleteUp = ScalingPopUp ("LevelCleared");
+		scrGameManager._oGameOverPopUp = ScalingPopUp ("GameOver");
 		scrGameManager._oarrPopup = new GameObject[16];
 		for (int i = 0; i < 16; i++) {
-			GameObject oPraise = Make ("Praise" + (i + 4), mPrefabs);
-			oPraise.tag = "Popup";
-			oPraise.AddComponent<SpriteRenderer> ();
-			PraisePopupAnimation scrAnimation = oPraise.AddComponent<PraisePopupAnimation> ();
+			PraisePopupAnimation scrAnimation = PopUp ("Praise" + (i + 4)).AddComponent<PraisePopupAnimation> ();
 			scrAnimation._fDy = 1.5f;
 			scrAnimation._fMoveSpeed = 1.5f;
 			scrAnimation._fFadeOutSpeed = 1f;
-			scrGameManager._oarrPopup [i] = oPraise;
+			scrGameManager._oarrPopup [i] = scrAnimation.gameObject;
 		}
 
 		scrGameManager._oScreenManager = ScreenManagerPrefab ("ScreenManager", MainMenuScreen (),
@@ -198,12 +195,17 @@ public static class Scenes
 		GameObject oPopUp = Make (pstrName, mPrefabs);
 		oPopUp.tag = "Popup";
 		oPopUp.AddComponent<SpriteRenderer> ();
-		PopAnimation scrAnimation = oPopUp.AddComponent<PopAnimation> ();
+		return oPopUp;
+	}
+
+	static GameObject ScalingPopUp (string pstrName)
+	{
+		PopAnimation scrAnimation = PopUp (pstrName).AddComponent<PopAnimation> ();
 		scrAnimation._fStartScale = 0.5f;
 		scrAnimation._fEndScale = 1f;
 		scrAnimation._fScaleSpeed = 1f;
 		scrAnimation._fFadeOutSpeed = 1f;
-		return oPopUp;
+		return scrAnimation.gameObject;
 	}
 
 	static void MakeCamera ()

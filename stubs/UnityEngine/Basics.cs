@@ -129,7 +129,6 @@ namespace UnityEngine
         internal static int miFrame;
 
         internal static double Now { get { return miFrame / 60.0; } }
-        public static int frameCount { get { return miFrame; } }
         public static float deltaTime { get { return 1f / 60f; } }
         public static float time { get { return (float)Now; } }
         public static float realtimeSinceStartup { get { return (float)Now; } }
@@ -142,13 +141,12 @@ namespace UnityEngine
         public WaitForSeconds(float pfSeconds) { mfSeconds = pfSeconds; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public enum KeyCode { None, Escape }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }

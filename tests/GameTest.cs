@@ -20,10 +20,10 @@ public abstract class GameTest : IDisposable
     {
         string strRepo = AppContext.BaseDirectory;
         while (!Directory.Exists(Path.Combine(strRepo, "001_part"))) strRepo = Path.GetDirectoryName(strRepo.TrimEnd('/'));
-        Directory.CreateDirectory(LevelFile(0)[..^14]);
+        Directory.CreateDirectory(LevelFolder);
         foreach (string strFile in Directory.GetFiles(Path.Combine(strRepo, "001_part/Assets/Resources/XML")))
         {
-            File.Copy(strFile, Path.Combine(LevelFile(0)[..^14], Path.GetFileName(strFile)));
+            File.Copy(strFile, Path.Combine(LevelFolder, Path.GetFileName(strFile)));
         }
         Application.dataPath = Path.Combine(mstrDir, "Assets");
         PlayerPrefs.Load(PrefsFile);
@@ -43,7 +43,8 @@ public abstract class GameTest : IDisposable
     }
 
     protected string PrefsFile { get { return Path.Combine(mstrDir, "prefs.txt"); } }
-    protected string LevelFile(int piLevel) { return Path.Combine(mstrDir, "Assets/Resources/XML/Level" + piLevel + "Data.xml"); }
+    string LevelFolder { get { return Path.Combine(mstrDir, "Assets/Resources/XML"); } }
+    protected string LevelFile(int piLevel) { return Path.Combine(LevelFolder, "Level" + piLevel + "Data.xml"); }
     protected static GameManager Game { get { return GameObject.Find("GameManager").GetComponent<GameManager>(); } }
 
     /// <summary>What the game printed so far, and from now on only what comes next.</summary>

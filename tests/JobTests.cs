@@ -97,11 +97,14 @@ public class JobTests : GameTest
         Assert.Single(GameObject.FindGameObjectsWithTag("Popup"), o => o.name == "LevelCleared(Clone)");
     }
 
-    [Fact]
-    public void WinningBreaksTheBlocksSavesProgressAndShowsLevelComplete()
+    [Theory]
+    [InlineData(0)]
+    [InlineData(20)]
+    public void WinningBreaksTheBlocksSavesProgressAndShowsLevelComplete(int piStoredBest)
     {
         WriteLevel(1, 20, "......RRGB");
         NewGame();
+        PlayerPrefs.SetInt("LevelBestScore", piStoredBest);
         TapCell(6, 0);
         TapCell(6, 0);
         Host.Wait(2);

@@ -134,9 +134,8 @@ public class GameCompleteScreen : GUIItemsManager {
 	{
 		mgtLevelNumber.text = (string.Empty + mGameManager.CurrentLevel);
 		
-		// The best score is shown and stored only when it differs; if it equals the level score,
-		// the label keeps its old text.
-		if (DataHandler.GetLevelBestScore () > mGameManager.LevelScore) {
+		// The best score is always shown; it is stored only when the level score beats it.
+		if (DataHandler.GetLevelBestScore () >= mGameManager.LevelScore) {
 			mgtBestScore.text = (string.Empty + DataHandler.GetLevelBestScore ());
 		} else if (DataHandler.GetLevelBestScore () < mGameManager.LevelScore) {
 			mgtBestScore.text = (string.Empty + mGameManager.LevelScore);

@@ -14,7 +14,6 @@ namespace UnityEngine
         public Vector2(float pfX, float pfY) { x = pfX; y = pfY; }
 
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -22,13 +21,7 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
-        /// <summary>Returns the target itself once it is within reach.</summary>
-        public static Vector2 MoveTowards(Vector2 pCurrent, Vector2 pTarget, float pfMaxDelta)
-        {
-            Vector2 v2Delta = pTarget - pCurrent;
-            float fDistance = v2Delta.magnitude;
-            return fDistance <= pfMaxDelta ? pTarget : pCurrent + v2Delta * (pfMaxDelta / fDistance);
-        }
+        public static Vector2 MoveTowards(Vector2 pCurrent, Vector2 pTarget, float pfMaxDelta) { return Vector3.MoveTowards(pCurrent, pTarget, pfMaxDelta); }
 
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { return a + (b - a) * Math.Clamp(t, 0f, 1f); }
 
@@ -49,6 +42,7 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
 
+        /// <summary>Returns the target itself once it is within reach.</summary>
         public static Vector3 MoveTowards(Vector3 pCurrent, Vector3 pTarget, float pfMaxDelta)
         {
             Vector3 v3Delta = pTarget - pCurrent;

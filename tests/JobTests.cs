@@ -98,21 +98,25 @@ public class JobTests : GameTest
     }
 
     [Theory]
-    [InlineData(0)]
-    [InlineData(20)]
-    public void WinningBreaksTheBlocksSavesProgressAndShowsLevelComplete(int piStoredBest)
+    [InlineData(0, "20")]
+    [InlineData(20, "20")]
+    [InlineData(990, "990")]
+    public void WinningBreaksTheBlocksSavesProgressAndShowsLevelComplete(int piStoredBest, string pstrShownBest)
     {
         WriteLevel(1, 20, "......RRGB");
         NewGame();
         PlayerPrefs.SetInt("LevelBestScore", piStoredBest);
         TapCell(6, 0);
         TapCell(6, 0);
-        Host.Wait(2);
+        Host.Wait(0.1f);
+        Host.Pause(true);
+        Host.Pause(false);
+        Host.Wait(1.9f);
         Assert.Empty(Board());
         string strOutput = TakeOutput();
         Assert.Equal(2, Regex.Matches(strOutput, "play once FinalBreaking").Count);
         Assert.Equal(3, Regex.Matches(strOutput, "play once LevelClearedCracker").Count);
-        Assert.Equal(new[] { "1", "20", "20", "20" }, new[] { "LevelText", "ScoreText", "BestText", "TargetText" }.Select(t => Text("GameCompleteScreen", t)));
+        Assert.Equal(new[] { "1", "20", pstrShownBest, "20" }, new[] { "LevelText", "ScoreText", "BestText", "TargetText" }.Select(t => Text("GameCompleteScreen", t)));
         Assert.Equal(2, PlayerPrefs.GetInt("NextLevel"));
         Assert.Equal(20, PlayerPrefs.GetInt("Level1Score"));
     }
@@ -235,6 +239,10 @@ public class JobTests : GameTest
         PlayerPrefs.Load(PrefsFile);
         Assert.Equal("True", PlayerPrefs.GetString("IsStateSaved"));
         Assert.Contains("currentScore=\"20\"", PlayerPrefs.GetString("SavedLevel"));
+        Host.Pause(false);
+        Host.Wait(1);
+        Host.Pause(true);
+        Assert.Equal(1, PlayerPrefs.GetInt("NextLevel"));
     }
 
     [Fact]

@@ -62,6 +62,19 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void WinningTheLastCountedLevelOpensNoScreenButStoresTheBest()
+    {
+        WriteLevel(1, 20, "RRGB");
+        NewGame();
+        Game._iNumberOfLevels = 1;
+        TapCell(0, 0);
+        TapCell(0, 0);
+        Host.Wait(3);
+        Assert.False(Shown("GameCompleteScreen"));
+        Assert.Equal(20, DataHandler.GetLevelBestScore());
+    }
+
+    [Fact]
     public void DataHandlerDefaultsAndTheNextLevelWrap()
     {
         Assert.True(DataHandler.GetSoundStatus());

@@ -693,7 +693,7 @@ public class GameManager : MonoBehaviour {
         DataHandler.SetLevelAchievedScore(miCurrentLevel, (int)LevelScore);
         if ((long)LevelScore > DataHandler.GetLevelBestScore())
         {
-            DataHandler.SetLevelCompleted(miCurrentLevel);
+            DataHandler.SetLevelBestScore((int)LevelScore);
         }
 
         // The highest completed level only goes up here.
@@ -959,7 +959,7 @@ public class GameManager : MonoBehaviour {
             {
                 _scrPlayAudio.PlayLevelClearedCrackerSound();
             }
-            Instantiate(_oEffectCracker, _oEffectCracker.transform.position, Quaternion.AngleAxis(270, Vector3.right));
+            Instantiate(_oEffectCracker, mv3posCrackerEffect, Quaternion.AngleAxis(270, Vector3.right));
             yield return new WaitForSeconds(0.4f);
         }
         if (DataHandler.GetSoundStatus())

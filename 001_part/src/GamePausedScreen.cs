@@ -18,8 +18,8 @@ public class GamePausedScreen : GUIItemsManager
 	/// </summary>
 	string ButtonEventName=string.Empty;
 	/// <summary>
-	/// Set once a button has acted, so a later Escape during the exit animation cannot resume a
-	/// second time.
+	/// Set once a button has acted, so a later click or Escape during the exit animation cannot act
+	/// a second time.
 	/// </summary>
 	bool mbIsButtonClicked;
 	
@@ -63,6 +63,10 @@ public class GamePausedScreen : GUIItemsManager
 	{			
 		
 		// Unlike Escape, clicks are handled without checking the Settled state.
+		if(mbIsButtonClicked)
+		{
+			return;
+		}
 		ButtonEventName= item.name;
 		if(item.name == "HomeButton")	
 		{

@@ -218,15 +218,18 @@ public class GamePlayScreen : GUIItemsManager {
 	private void OnApplicationQuit()
 	{
 	
-	    // The state is saved first. Score and completion are recorded only while a level is
-	    // actually running.
+	    // The state is saved first. Score and completion are recorded only for a level that has
+	    // been won and whose result is still being shown; the best only when the score beats it.
 	    mGameManager.SaveCurrentLevelState();     
-		if(GameManager._IsGameRunning)
+		if(GameManager._IsGameRunning && mGameManager.IslevelComplete)
 		{
 	        DataHandler.SetLevelAchievedScore(mGameManager.miCurrentLevel,(int)mGameManager.LevelScore);
 	        DataHandler.SetLevelCompleted(mGameManager.miCurrentLevel);
 	       
-	        DataHandler.SetLevelBestScore((int)mGameManager.LevelScore);
+	        if(mGameManager.LevelScore > DataHandler.GetLevelBestScore())
+	        {
+	        	DataHandler.SetLevelBestScore((int)mGameManager.LevelScore);
+	        }
 		}
         Debug.Log("On Quit Data Save");
         
@@ -241,12 +244,15 @@ public class GamePlayScreen : GUIItemsManager {
 	        // OnApplicationQuit.
 	        mGameManager.SaveCurrentLevelState();
 			
-			if(GameManager._IsGameRunning)
+			if(GameManager._IsGameRunning && mGameManager.IslevelComplete)
 			{
 		        DataHandler.SetLevelAchievedScore(mGameManager.miCurrentLevel,(int)mGameManager.LevelScore);
 		        DataHandler.SetLevelCompleted(mGameManager.miCurrentLevel);
 		       
-		        DataHandler.SetLevelBestScore((int)mGameManager.LevelScore);
+		        if(mGameManager.LevelScore > DataHandler.GetLevelBestScore())
+		        {
+		        	DataHandler.SetLevelBestScore((int)mGameManager.LevelScore);
+		        }
 			}
 	        
 		

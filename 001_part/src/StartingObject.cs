@@ -41,13 +41,16 @@ public class StartingObject : MonoBehaviour
 
 
         // The scene loads right after this request without waiting for sign-in. The callback loads
-        // "Scene" again when sign-in answers.
+        // "Scene" only while the splash is still there, so a late answer leaves the game as it is.
         ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.SignIn, string.Empty, GoogleSignIn);
         Application.LoadLevel("Scene");
     }
     void GoogleSignIn(eEXTERNAL_REQ_TYPE reqType, string requestedId, string receivedStatus)
     {
-        Application.LoadLevel("Scene");
+        if (this)
+        {
+            Application.LoadLevel("Scene");
+        }
         
     }
     void OnGUI()

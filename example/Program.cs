@@ -12,10 +12,10 @@ static class Program
     static void Main(string[] args)
     {
         string strRepo = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(strRepo, "001_part"))) strRepo = Path.GetDirectoryName(strRepo.TrimEnd('/'));
+        while (!Directory.Exists(Path.Combine(strRepo, "Assets"))) strRepo = Path.GetDirectoryName(strRepo.TrimEnd('/'));
         Screen.width = 480;
         Screen.height = 800;
-        Application.dataPath = Path.Combine(strRepo, "001_part", "Assets");
+        Application.dataPath = Path.Combine(strRepo, "Assets");
         PlayerPrefs.Load(Path.Combine(strRepo, "example", "PlayerPrefs.txt"));
         Scenes.Register();
         if (args.Length == 2 && args[0] == "--editor")

@@ -19,9 +19,9 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         string strRepo = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(strRepo, "001_part"))) strRepo = Path.GetDirectoryName(strRepo.TrimEnd('/'));
+        while (!Directory.Exists(Path.Combine(strRepo, "Assets"))) strRepo = Path.GetDirectoryName(strRepo.TrimEnd('/'));
         Directory.CreateDirectory(LevelFolder);
-        foreach (string strFile in Directory.GetFiles(Path.Combine(strRepo, "001_part/Assets/Resources/XML")))
+        foreach (string strFile in Directory.GetFiles(Path.Combine(strRepo, "Assets/Resources/XML")))
         {
             File.Copy(strFile, Path.Combine(LevelFolder, Path.GetFileName(strFile)));
         }

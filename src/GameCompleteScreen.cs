@@ -132,19 +132,19 @@ public class GameCompleteScreen : GUIItemsManager {
 	
 	void UpdateText ()
 	{
-		mgtLevelNumber.text = (string.Empty + mGameManager.CurrentLevel);
+		mgtLevelNumber.text = string.Empty + mGameManager.CurrentLevel;
 		
 		// The best score is always shown; it is stored only when the level score beats it.
 		if (DataHandler.GetLevelBestScore () >= mGameManager.LevelScore) {
-			mgtBestScore.text = (string.Empty + DataHandler.GetLevelBestScore ());
+			mgtBestScore.text = string.Empty + DataHandler.GetLevelBestScore ();
 		} else if (DataHandler.GetLevelBestScore () < mGameManager.LevelScore) {
-			mgtBestScore.text = (string.Empty + mGameManager.LevelScore);
+			mgtBestScore.text = string.Empty + mGameManager.LevelScore;
 			DataHandler.SetLevelBestScore ((int)mGameManager.LevelScore);
 		}
 		
-		ExternalInterfaceHandler.Instance.SendRequest (eEXTERNAL_REQ_TYPE.Send_Score, (string.Empty + (int)mGameManager.LevelScore), Receiver);
-		mgtScore.text = ((string.Empty + mGameManager.LevelScore));
-		mgtTargetScore.text = string.Empty +(mGameManager.TargetScore);
+		ExternalInterfaceHandler.Instance.SendRequest (eEXTERNAL_REQ_TYPE.Send_Score, string.Empty + (int)mGameManager.LevelScore, Receiver);
+		mgtScore.text = string.Empty + mGameManager.LevelScore;
+		mgtTargetScore.text = string.Empty + mGameManager.TargetScore;
 	}
 
 	public override void OnEntryAnimationCompleted ()

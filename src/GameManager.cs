@@ -691,7 +691,7 @@ public class GameManager : MonoBehaviour {
         GameObject.Find("GamePlayScreen").GetComponent<GamePlayScreen>()._screenManager.DisableInput();
 
         DataHandler.SetLevelAchievedScore(miCurrentLevel, (int)LevelScore);
-        if ((long)LevelScore > DataHandler.GetLevelBestScore())
+        if (LevelScore > DataHandler.GetLevelBestScore())
         {
             DataHandler.SetLevelBestScore((int)LevelScore);
         }

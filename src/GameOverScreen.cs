@@ -36,10 +36,10 @@ public class GameOverScreen : GUIItemsManager
 		// OnEntryAnimationCompleted clears it.
 		mGameManager._IsGameOver = true;
 		mTileManger = GameObject.Find("TileManager").GetComponent<TileManager>();	
-		mgtLevelNumber = transform.Find("LevelText").GetComponent<GUIText>() as GUIText;
-		mgtBestScore = transform.Find("BestText").GetComponent<GUIText>() as GUIText;
-		mgtScore = transform.Find("ScoreText").GetComponent<GUIText>() as GUIText;
-		mgtTargetScore = transform.Find("TargetText").GetComponent<GUIText>() as GUIText;
+		mgtLevelNumber = transform.Find("LevelText").GetComponent<GUIText>();
+		mgtBestScore = transform.Find("BestText").GetComponent<GUIText>();
+		mgtScore = transform.Find("ScoreText").GetComponent<GUIText>();
+		mgtTargetScore = transform.Find("TargetText").GetComponent<GUIText>();
 		// update level completion texts with required values
 		UpdateText();
 	}

@@ -37,10 +37,10 @@ public class GamePausedScreen : GUIItemsManager
 		Init();
 		mGameManager = GameObject.Find("GameManager").GetComponent<GameManager>();								//  RETRIVE REFERENCE TO SCRIPT FOR EASIER AND QUICK ACCESS
 		mTileManger = GameObject.Find("TileManager").GetComponent<TileManager>();	
-		mgtLevelNumber = transform.Find("LevelText").GetComponent<GUIText>() as GUIText;
-		mgtBestScore = transform.Find("BestText").GetComponent<GUIText>() as GUIText;
-		mgtScore = transform.Find("ScoreText").GetComponent<GUIText>() as GUIText;
-		mgtTargetScore = transform.Find("TargetText").GetComponent<GUIText>() as GUIText;
+		mgtLevelNumber = transform.Find("LevelText").GetComponent<GUIText>();
+		mgtBestScore = transform.Find("BestText").GetComponent<GUIText>();
+		mgtScore = transform.Find("ScoreText").GetComponent<GUIText>();
+		mgtTargetScore = transform.Find("TargetText").GetComponent<GUIText>();
 		
 		UpdateText();
 	}

@@ -41,11 +41,11 @@ public class GamePlayScreen : GUIItemsManager {
 		Init();
 		mGameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
 		moBlockText = transform.Find("BlocksText").gameObject;
-		mgtLevelNumber = transform.Find("LevelText").GetComponent<GUIText>() as GUIText;
-		mgtBestScore = transform.Find("BestText").GetComponent<GUIText>() as GUIText;
-		mgtScore = transform.Find("ScoreText").GetComponent<GUIText>() as GUIText;
-		mgtTargetScore = transform.Find("TargetText").GetComponent<GUIText>() as GUIText;
-		mgtBlockText = transform.Find("BlocksText").GetComponent<GUIText>() as GUIText;
+		mgtLevelNumber = transform.Find("LevelText").GetComponent<GUIText>();
+		mgtBestScore = transform.Find("BestText").GetComponent<GUIText>();
+		mgtScore = transform.Find("ScoreText").GetComponent<GUIText>();
+		mgtTargetScore = transform.Find("TargetText").GetComponent<GUIText>();
+		mgtBlockText = transform.Find("BlocksText").GetComponent<GUIText>();
 		// Resets the status to 0 so that a later Continue loads the saved state.
 		PlayerPrefs.SetInt("LevelStatus",0); 
 	}
@@ -168,19 +168,19 @@ public class GamePlayScreen : GUIItemsManager {
 		// Each reference is looked up lazily, because this may be called before Start has run.
 		if(!mgtLevelNumber)
 		{
-			mgtLevelNumber = transform.Find("LevelText").GetComponent<GUIText>() as GUIText;			
+			mgtLevelNumber = transform.Find("LevelText").GetComponent<GUIText>();			
 		}
 		if(!mgtBestScore)
 		{
-			mgtBestScore = transform.Find("BestText").GetComponent<GUIText>() as GUIText;			
+			mgtBestScore = transform.Find("BestText").GetComponent<GUIText>();			
 		}
 		if(!mgtScore)
 		{
-			mgtScore = transform.Find("ScoreText").GetComponent<GUIText>() as GUIText;			
+			mgtScore = transform.Find("ScoreText").GetComponent<GUIText>();			
 		}
 		if(!mgtTargetScore)
 		{
-			mgtTargetScore = transform.Find("TargetText").GetComponent<GUIText>() as GUIText;			
+			mgtTargetScore = transform.Find("TargetText").GetComponent<GUIText>();			
 		}
 		if(!mGameManager)
 		{
@@ -207,7 +207,7 @@ public class GamePlayScreen : GUIItemsManager {
 		moBlockText.SetActive(true);
 		// The displayed points grow with the square of the block count: 4 blocks gives 4*4*5 = 80
 		// points.
-		mgtBlockText.text = piBlocks + " blocks " + (int)(piBlocks * piBlocks * 5) + " points"; 
+		mgtBlockText.text = piBlocks + " blocks " + piBlocks * piBlocks * 5 + " points"; 
 	}
 	
 	public void HideBlockTextScore()

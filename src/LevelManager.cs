@@ -325,7 +325,7 @@ public class LevelManager : MonoBehaviour
         xmlRoot.AppendChild(xmlObjects);
         xmlLevelDoc.AppendChild(xmlRoot);
 
-        PlayerPrefs.SetString("SavedLevel", xmlLevelDoc.InnerXml.ToString());
+        PlayerPrefs.SetString("SavedLevel", xmlLevelDoc.InnerXml);
     }
     /// <summary>
     /// A missing "SavedLevel" key yields an empty string, LoadXml throws, and this returns false.

@@ -412,7 +412,7 @@ public class TileManager : MonoBehaviour
 		mGameManager.HideBlockScoreText ();
 		uint iNumberOfMatchingObjects = (uint)mlMatchingObjects.Count;
 		// Score is 5 times the square of the group size, e.g. 4 blocks give 4 * 4 * 5 = 80.
-		mGameManager.AddScore ((uint)(iNumberOfMatchingObjects * iNumberOfMatchingObjects * 5));
+		mGameManager.AddScore (iNumberOfMatchingObjects * iNumberOfMatchingObjects * 5);
 		Vector2 v2TotalPos = Vector2.zero;
 		foreach (GameObject obj in mlMatchingObjects) {
 			Vector2 objPosition = obj.transform.position;

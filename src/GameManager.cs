@@ -178,10 +178,9 @@ public class GameManager : MonoBehaviour {
         // current scale fits. With orthographicSize 10.35 and a y scale of 1, the new y scale is
         // about 1.5.
         _oBackGround.transform.localScale = new Vector2(_oBackGround.transform.localScale.x, (Camera.main.orthographicSize * _oBackGround.transform.localScale.y) / 6.91f);
-        Vector3 vAdjustedOrthoCameraPos = Camera.main.transform.position;
         // Popups and praise messages are centred on this stored position, so this method must run
         // before any of them are created.
-        mv2posCamera = vAdjustedOrthoCameraPos;
+        mv2posCamera = Camera.main.transform.position;
         // The cracker effect sits at the bottom edge of the visible area: camera y minus half the
         // view height.
         mv3posCrackerEffect = new Vector3(posOfCamera.x, posOfCamera.y - Camera.main.orthographicSize, 0);
@@ -275,10 +274,9 @@ public class GameManager : MonoBehaviour {
                 {
                     Vector2 temp = Camera.main.ScreenToWorldPoint(touch.position);
                     Ray ray = Camera.main.ScreenPointToRay(touch.position);
-                    Collider2D col2d = null;
                     // A 2D ray cast reaching 100 units finds the collider under the finger.
                     // Touches on empty space select nothing.
-                    col2d = Physics2D.GetRayIntersection(ray, 100).collider;
+                    Collider2D col2d = Physics2D.GetRayIntersection(ray, 100).collider;
 
                     if (col2d)
                     {
@@ -433,8 +431,7 @@ public class GameManager : MonoBehaviour {
         {
             Vector2 temp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            Collider2D col2d = null;
-            col2d = Physics2D.GetRayIntersection(ray, 100).collider;
+            Collider2D col2d = Physics2D.GetRayIntersection(ray, 100).collider;
             if (col2d)
             {
                 if (col2d.tag == "Object")
@@ -508,8 +505,7 @@ public class GameManager : MonoBehaviour {
                     {
                         Vector2 temp = Camera.main.ScreenToWorldPoint(touch.position);
                         Ray ray = Camera.main.ScreenPointToRay(touch.position);
-                        Collider2D col2d = null;
-                        col2d = Physics2D.GetRayIntersection(ray, 100).collider;
+                        Collider2D col2d = Physics2D.GetRayIntersection(ray, 100).collider;
                         if (col2d)
                         {
                             mTileManger.OnObjectTouchedAtPosition(temp);
@@ -639,8 +635,7 @@ public class GameManager : MonoBehaviour {
         // IDs are numbered from 1 and count up. ResetValues sets the counter back to 0, so IDs are
         // unique only within one level load.
         miObjectID++;
-        GameObject tempObj = null;
-        tempObj = (GameObject)Instantiate(_oObjects[piType], pv3Pos, Quaternion.identity);
+        GameObject tempObj = (GameObject)Instantiate(_oObjects[piType], pv3Pos, Quaternion.identity);
         tempObj.name = _oObjects[piType].name;
         tempObj.GetComponent<GamePlayObject>().ObjectID = miObjectID;
         mTileManger.SetTileStatus(pv3Pos.x, pv3Pos.y, true, tempObj);
@@ -822,8 +817,7 @@ public class GameManager : MonoBehaviour {
         DestroyAllLevelObjects();
         mTileManger.DisableTiles();
 
-        GameObject tempObj;
-        tempObj = (GameObject)Instantiate(_oScreenManager, Vector3.zero, Quaternion.identity);
+        GameObject tempObj = (GameObject)Instantiate(_oScreenManager, Vector3.zero, Quaternion.identity);
         tempObj.GetComponent<ScreenManager>().defaultScreen = "MainMenuScreen";
     }
 
@@ -857,8 +851,7 @@ public class GameManager : MonoBehaviour {
     public void InstantiatePausePopUp()
     {
         IsGamePlayActive = false;
-        GameObject tempObj;
-        tempObj = (GameObject)Instantiate(_oScreenManager, Vector3.zero, Quaternion.identity);
+        GameObject tempObj = (GameObject)Instantiate(_oScreenManager, Vector3.zero, Quaternion.identity);
         tempObj.GetComponent<ScreenManager>().defaultScreen = "GamePausedScreen";
     }
 
@@ -869,8 +862,7 @@ public class GameManager : MonoBehaviour {
             _scrPlayAudio.PlayGameOverSound();
         }
         IsGamePlayActive = false;
-        GameObject tempObj;
-        tempObj = (GameObject)Instantiate(_oScreenManager, Vector3.zero, Quaternion.identity);
+        GameObject tempObj = (GameObject)Instantiate(_oScreenManager, Vector3.zero, Quaternion.identity);
         tempObj.GetComponent<ScreenManager>().defaultScreen = "GameOverScreen";
 
         _iRateCount += 1;
@@ -982,8 +974,7 @@ public class GameManager : MonoBehaviour {
 
     public void InstantiateScore(int piScore, Vector2 pPos)
     {
-        GameObject tempObj = null;
-        tempObj = (GameObject)Instantiate(_oScore, new Vector3(pPos.x, pPos.y, -1), Quaternion.identity);
+        GameObject tempObj = (GameObject)Instantiate(_oScore, new Vector3(pPos.x, pPos.y, -1), Quaternion.identity);
         tempObj.GetComponent<TextMesh>().text = string.Empty + piScore;
     }
 
@@ -999,8 +990,7 @@ public class GameManager : MonoBehaviour {
     public void SaveCurrentLevelState()
     {
         DataHandler.SetStateSavedStatus(true);
-        GameObject[] arrObj;
-        arrObj = GameObject.FindGameObjectsWithTag("Object");
+        GameObject[] arrObj = GameObject.FindGameObjectsWithTag("Object");
         mLevelManager.SaveCurrentLevelState(CurrentLevel, (int)TargetScore, (int)LevelScore, arrObj);
     }
 

@@ -98,8 +98,7 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public bool LoadLevel(byte iLevel)
     {
-        bool bRet = false;
-        bRet = true;
+        bool bRet = true;
 
         byte intType;
 

@@ -191,7 +191,7 @@ public class MainMenuScreen : GUIItemsManager {
 				}
 				
 				// Menu input stays disabled while the settings popup is open.
-				GameObject aScene = Instantiate(_settings) as GameObject;
+				Instantiate(_settings);
 				_screenManager.DisableInput();
 			}
 			

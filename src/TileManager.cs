@@ -336,8 +336,7 @@ public class TileManager : MonoBehaviour
 	/// </summary>
 	void ApplyPowerUp (byte piRow, byte piCol, byte piType)
 	{
-		Vector2 v2Pos = Vector2.zero; 
-		v2Pos = mObjectMatrix [piRow, piCol].transform.position;
+		Vector2 v2Pos = mObjectMatrix [piRow, piCol].transform.position;
 		Destroy (mObjectMatrix [piRow, piCol]);
 		mObjectMatrix [piRow, piCol] = null;
 		mGameManager.InstantiateObject (piType, v2Pos);

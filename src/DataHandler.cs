@@ -82,9 +82,9 @@ public static class DataHandler  {
 		return lbStatus;
 	}
 	
-	public static void SetLevelBestScore(int piBestSCore)
+	public static void SetLevelBestScore(int piBestScore)
 	{
-		PlayerPrefs.SetInt ("LevelBestScore", piBestSCore);
+		PlayerPrefs.SetInt ("LevelBestScore", piBestScore);
 	}
 	
 	public static int GetLevelBestScore()

@@ -7,7 +7,7 @@ using UnityEngine;
 public class GameCompleteScreen : GUIItemsManager {
 
 	GameManager mGameManager;
-	TileManager mTileManger;
+	TileManager mTileManager;
 	GUIText mgtLevelNumber, mgtBestScore, mgtScore, mgtTargetScore;
 
 	void Awake ()
@@ -22,7 +22,7 @@ public class GameCompleteScreen : GUIItemsManager {
 	{
 		Init ();
 		mGameManager = GameObject.Find ("GameManager").GetComponent<GameManager> ();
-		mTileManger = GameObject.Find ("TileManager").GetComponent<TileManager> ();
+		mTileManager = GameObject.Find ("TileManager").GetComponent<TileManager> ();
 		mgtLevelNumber = transform.Find ("LevelText").GetComponent<GUIText> ();
 		mgtBestScore = transform.Find ("BestText").GetComponent<GUIText> ();
 		mgtScore = transform.Find ("ScoreText").GetComponent<GUIText> ();

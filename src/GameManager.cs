@@ -9,7 +9,7 @@ public class GameManager : MonoBehaviour {
 
     public PlayAudio _scrPlayAudio;
 
-    private TileManager mTileManger;
+    private TileManager mTileManager;
     private LevelManager mLevelManager;
     private GamePlayScreen mscrGamePlayScreen;
 
@@ -18,7 +18,7 @@ public class GameManager : MonoBehaviour {
     public GameObject[] _oTempObjects;
     public GameObject _oScreenManager;
     public GameObject _oGamePlayScreenManager;
-    private GameObject moGamePLayScreenManager;
+    private GameObject moGamePlayScreenManager;
     public GameObject _oEffectBlue;
     public GameObject _oEffectGreen;
     public GameObject _oEffectRed;
@@ -104,13 +104,13 @@ public class GameManager : MonoBehaviour {
         Application.targetFrameRate = 60;
         Input.multiTouchEnabled = true;
 
-        mTileManger = GameObject.Find("TileManager").GetComponent<TileManager>();
+        mTileManager = GameObject.Find("TileManager").GetComponent<TileManager>();
         mLevelManager = GameObject.Find("LevelManager").GetComponent<LevelManager>();
 
         miCurrentLevel = 1;
         miLevelScore = 0;
         miSelectedIndex = -1;
-        // ResetValues uses mTileManger, so it has to run after the managers are found above.
+        // ResetValues uses mTileManager, so it has to run after the managers are found above.
         ResetValues();
 
         mstrPlayEditButtonText = "PlayMode";
@@ -231,7 +231,7 @@ public class GameManager : MonoBehaviour {
     {
         mbIsLevelComplete = false;
         mbIsGameOver = false;
-        mTileManger.IsObjectSetteled = true;
+        mTileManager.IsObjectSettled = true;
         mbLevelClearedPopUpDisplayed = false;
         mbIsGamePlayActive = true;
         miTargetScore = 0;
@@ -290,32 +290,32 @@ public class GameManager : MonoBehaviour {
                                         // Picking up a placed object marks its cell empty first,
                                         // so the drop checks below do not see that cell as taken
                                         // by the object itself.
-                                        mTileManger.SetTileStatus(moSelectedObject.transform.position.x,
+                                        mTileManager.SetTileStatus(moSelectedObject.transform.position.x,
                                                     moSelectedObject.transform.position.y, false, null);
                                         break;
                                     case "Green":
                                         moSelectedObject = col2d.gameObject;
-                                        mTileManger.SetTileStatus(moSelectedObject.transform.position.x,
+                                        mTileManager.SetTileStatus(moSelectedObject.transform.position.x,
                                                     moSelectedObject.transform.position.y, false, null);
                                         break;
                                     case "Red":
                                         moSelectedObject = col2d.gameObject;
-                                        mTileManger.SetTileStatus(moSelectedObject.transform.position.x,
+                                        mTileManager.SetTileStatus(moSelectedObject.transform.position.x,
                                                     moSelectedObject.transform.position.y, false, null);
                                         break;
                                     case "Yellow":
                                         moSelectedObject = col2d.gameObject;
-                                        mTileManger.SetTileStatus(moSelectedObject.transform.position.x,
+                                        mTileManager.SetTileStatus(moSelectedObject.transform.position.x,
                                                     moSelectedObject.transform.position.y, false, null);
                                         break;
                                     case "Purple":
                                         moSelectedObject = col2d.gameObject;
-                                        mTileManger.SetTileStatus(moSelectedObject.transform.position.x,
+                                        mTileManager.SetTileStatus(moSelectedObject.transform.position.x,
                                                     moSelectedObject.transform.position.y, false, null);
                                         break;
                                     case "PowerUp":
                                         moSelectedObject = col2d.gameObject;
-                                        mTileManger.SetTileStatus(moSelectedObject.transform.position.x,
+                                        mTileManager.SetTileStatus(moSelectedObject.transform.position.x,
                                                     moSelectedObject.transform.position.y,
                                                     false, null);
                                         break;
@@ -393,15 +393,15 @@ public class GameManager : MonoBehaviour {
                         Vector2 temp = moSelectedObject.transform.position;
                         // Drops outside the board bounds, or onto a cell that is already taken,
                         // destroy the object instead of placing it.
-                        if (temp.x >= 0 && temp.y >= 0 && temp.x <= mTileManger.NumberOfColoumn && temp.y <= mTileManger.NumberOfRows)
+                        if (temp.x >= 0 && temp.y >= 0 && temp.x <= mTileManager.NumberOfColoumn && temp.y <= mTileManager.NumberOfRows)
                         {
-                            if (mTileManger.GetTileStatus(temp.x, temp.y) == false)
+                            if (mTileManager.GetTileStatus(temp.x, temp.y) == false)
                             {
                                 // Truncating to a byte and adding 0.5 snaps the object to its cell
                                 // centre: (3.7, 2.2) becomes (3.5, 2.5). The coordinates are
                                 // non-negative here, so truncation acts as floor.
                                 moSelectedObject.transform.position = new Vector3((byte)temp.x + 0.5f, (byte)temp.y + 0.5f, 0);
-                                mTileManger.SetTileStatus(temp.x, temp.y, true, moSelectedObject);
+                                mTileManager.SetTileStatus(temp.x, temp.y, true, moSelectedObject);
                                 moSelectedObject = null;
                             }
                             else
@@ -440,7 +440,7 @@ public class GameManager : MonoBehaviour {
                     print(flashTile.name);
                     // The cell is cleared using the click point rather than the object's position.
                     // Both fall in the same cell because objects are centred in their cells.
-                    mTileManger.SetTileStatus(temp.x, temp.y, false, null);
+                    mTileManager.SetTileStatus(temp.x, temp.y, false, null);
                     Destroy(flashTile);
                 }
                 else if (col2d.tag == "TempObject")
@@ -486,7 +486,7 @@ public class GameManager : MonoBehaviour {
                                     new Vector3((int)temp.x + 0.5f, (int)temp.y + 0.5f, 0),
                                     Quaternion.identity);
                     tempObj.name = _oObjects[miSelectedIndex].name;
-                    mTileManger.SetTileStatus(temp.x, temp.y, true, tempObj);
+                    mTileManager.SetTileStatus(temp.x, temp.y, true, tempObj);
                 }
             }
         }
@@ -501,14 +501,14 @@ public class GameManager : MonoBehaviour {
                 {
                     // Taps are ignored until the tile manager reports that falling objects have
                     // settled, so a new match cannot start during a cascade.
-                    if (mTileManger.IsObjectSetteled)
+                    if (mTileManager.IsObjectSettled)
                     {
                         Vector2 temp = Camera.main.ScreenToWorldPoint(touch.position);
                         Ray ray = Camera.main.ScreenPointToRay(touch.position);
                         Collider2D col2d = Physics2D.GetRayIntersection(ray, 100).collider;
                         if (col2d)
                         {
-                            mTileManger.OnObjectTouchedAtPosition(temp);
+                            mTileManager.OnObjectTouchedAtPosition(temp);
                         }
                     }
                 }
@@ -525,8 +525,8 @@ public class GameManager : MonoBehaviour {
 
         DestroyAllLevelObjects();
 
-        mTileManger.EnableTiles();
-        mTileManger.SetDefaultParameters();
+        mTileManager.EnableTiles();
+        mTileManager.SetDefaultParameters();
         ResetValues();
         miLevelScore = 0;
         // A level's score starts from the score saved for the level before it, so the score adds
@@ -611,7 +611,7 @@ public class GameManager : MonoBehaviour {
             Destroy(obj);
         }
         HideBlockScoreText();
-        mTileManger.ResetTilesStatus();
+        mTileManager.ResetTilesStatus();
     }
 
     private void EnableTempObject()
@@ -638,7 +638,7 @@ public class GameManager : MonoBehaviour {
         GameObject tempObj = (GameObject)Instantiate(_oObjects[piType], pv3Pos, Quaternion.identity);
         tempObj.name = _oObjects[piType].name;
         tempObj.GetComponent<GamePlayObject>().ObjectID = miObjectID;
-        mTileManger.SetTileStatus(pv3Pos.x, pv3Pos.y, true, tempObj);
+        mTileManager.SetTileStatus(pv3Pos.x, pv3Pos.y, true, tempObj);
     }
 
     /// <summary>
@@ -815,7 +815,7 @@ public class GameManager : MonoBehaviour {
     public void InstantiateMainMenuScreenManager()
     {
         DestroyAllLevelObjects();
-        mTileManger.DisableTiles();
+        mTileManager.DisableTiles();
 
         GameObject tempObj = (GameObject)Instantiate(_oScreenManager, Vector3.zero, Quaternion.identity);
         tempObj.GetComponent<ScreenManager>().defaultScreen = "MainMenuScreen";
@@ -823,7 +823,7 @@ public class GameManager : MonoBehaviour {
 
     public void InstantiateGamePlayScreenManager()
     {
-        moGamePLayScreenManager = (GameObject)Instantiate(_oGamePlayScreenManager, Vector3.zero, Quaternion.identity);
+        moGamePlayScreenManager = (GameObject)Instantiate(_oGamePlayScreenManager, Vector3.zero, Quaternion.identity);
         // The gameplay screen is looked up by name after a short delay, because it is created by
         // the screen manager that was just spawned and cannot be found in the same call.
         Invoke("FindGamePlayScreenReference", 0.00175f);
@@ -838,14 +838,14 @@ public class GameManager : MonoBehaviour {
     public void EnableGamePlayScreenInput()
     {
         IsGamePlayActive = true;
-        moGamePLayScreenManager.GetComponent<ScreenManager>().EnableInput();
+        moGamePlayScreenManager.GetComponent<ScreenManager>().EnableInput();
         mscrGamePlayScreen.IsButtonClicked = false;
         ExternalInterfaceHandler.Instance.SendRequest(eEXTERNAL_REQ_TYPE.GoogleAnalyticsEvent, "Session_GamePlay_Success", null);
     }
 
     public void CloseGamePlayScreenManager()
     {
-        moGamePLayScreenManager.GetComponent<ScreenManager>().closeScreenManager();
+        moGamePlayScreenManager.GetComponent<ScreenManager>().closeScreenManager();
     }
 
     public void InstantiatePausePopUp()
@@ -1003,8 +1003,8 @@ public class GameManager : MonoBehaviour {
         HideBannerAds();
         ShowBottomBannerAds();
 
-        mTileManger.EnableTiles();
-        mTileManger.SetDefaultParameters();
+        mTileManager.EnableTiles();
+        mTileManager.SetDefaultParameters();
         ResetValues();
 
         mLevelManager.LoadSavedLevelState();

@@ -8,7 +8,7 @@ public class GameOverScreen : GUIItemsManager
 {
 
 	private GameManager mGameManager;
-	private TileManager mTileManger;
+	private TileManager mTileManager;
 	private GUIText mgtLevelNumber;
 	private GUIText mgtBestScore;
 	private GUIText mgtScore;
@@ -17,7 +17,7 @@ public class GameOverScreen : GUIItemsManager
 	/// <summary>
 	/// Set true in Start. Nothing in this class ever sets it back to false.
 	/// </summary>
-	public static bool _GAmeOverPopup;
+	public static bool _GameOverPopup;
 	
 	
  	//added
@@ -30,12 +30,12 @@ public class GameOverScreen : GUIItemsManager
 	void Start () 
 	{
 		Init();
-		_GAmeOverPopup = true;
+		_GameOverPopup = true;
 		mGameManager = GameObject.Find("GameManager").GetComponent<GameManager>();								//  RETRIVE REFERENCE TO SCRIPT FOR EASIER AND QUICK ACCESS
 		// Raised while the popup animates in so GamePlayScreen refuses to open the pause popup.
 		// OnEntryAnimationCompleted clears it.
 		mGameManager._IsGameOver = true;
-		mTileManger = GameObject.Find("TileManager").GetComponent<TileManager>();	
+		mTileManager = GameObject.Find("TileManager").GetComponent<TileManager>();	
 		mgtLevelNumber = transform.Find("LevelText").GetComponent<GUIText>();
 		mgtBestScore = transform.Find("BestText").GetComponent<GUIText>();
 		mgtScore = transform.Find("ScoreText").GetComponent<GUIText>();

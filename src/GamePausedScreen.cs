@@ -8,7 +8,7 @@ public class GamePausedScreen : GUIItemsManager
 {
 	
 	GameManager mGameManager;
-	TileManager mTileManger;
+	TileManager mTileManager;
 	GUIText mgtLevelNumber;
 	GUIText mgtBestScore;
 	GUIText mgtScore;
@@ -36,7 +36,7 @@ public class GamePausedScreen : GUIItemsManager
 	{
 		Init();
 		mGameManager = GameObject.Find("GameManager").GetComponent<GameManager>();								//  RETRIVE REFERENCE TO SCRIPT FOR EASIER AND QUICK ACCESS
-		mTileManger = GameObject.Find("TileManager").GetComponent<TileManager>();	
+		mTileManager = GameObject.Find("TileManager").GetComponent<TileManager>();	
 		mgtLevelNumber = transform.Find("LevelText").GetComponent<GUIText>();
 		mgtBestScore = transform.Find("BestText").GetComponent<GUIText>();
 		mgtScore = transform.Find("ScoreText").GetComponent<GUIText>();
@@ -70,7 +70,7 @@ public class GamePausedScreen : GUIItemsManager
 		ButtonEventName= item.name;
 		if(item.name == "HomeButton")	
 		{
-			OnHomeButtonClikcked();
+			OnHomeButtonClicked();
 		}
 		else if(item.name == "PlayButton")	
 		{
@@ -85,10 +85,10 @@ public class GamePausedScreen : GUIItemsManager
 	}
 
 	//=================================================================================================================================
-	//                                      OnHomeButtonClikcked
+	//                                      OnHomeButtonClicked
 	//	purpose of refresh is to load from saved State NOT from Other Explicit Level number...
 	//=================================================================================================================================
-	private void OnHomeButtonClikcked()
+	private void OnHomeButtonClicked()
 	{
 		// Status 0 tells the main menu's Continue to load the saved state rather than the
 		// "NextLevel" entry.
@@ -101,7 +101,7 @@ public class GamePausedScreen : GUIItemsManager
 			mGameManager.PlayClickSound();
 		}
 		mGameManager.DestroyAllLevelObjects();										// Destroying Every Clones created in Game Level So It Becomes Empty
-		mTileManger.DisableTiles();													// Passes Data As False To The TileManager.....
+		mTileManager.DisableTiles();													// Passes Data As False To The TileManager.....
 		mbIsButtonClicked = true;
 		mGameManager.CloseGamePlayScreenManager();									// Destroys Current Game Screen Manager......
 		 _screenManager.LoadScreen("MainMenuScreen");					

@@ -152,7 +152,7 @@ public class MainMenuScreen : GUIItemsManager {
 			{
 				if(!mbIsContinueButtonDisable)
 				{
-					OnContinueButtonCliked();
+					OnContinueButtonClicked();
 				}
 				// Cleared even when Continue is disabled.
 				mGameManager._GameCompletePopup = false;
@@ -207,7 +207,7 @@ public class MainMenuScreen : GUIItemsManager {
 	//=================================================================================================================================
 	//	Set the Level Status for when to load the Saved State or Explicit Level state....
 
-	private void OnContinueButtonCliked()
+	private void OnContinueButtonClicked()
 	{
 	
 		// Scheduled before the menu closes, so the game screen is built as the exit animation

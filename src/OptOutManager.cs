@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class OptOutManager : GUIItemsManager {
-	private bool mbispopupset = false;
+	private bool mbIsPopupSet = false;
 
 	public GameObject _OptOutOn = null;
 	public GameObject _OptOutoff = null;

@@ -30,15 +30,15 @@ public class TileManager : MonoBehaviour
 	}
 
 	public PlayAudio _scrPlayAudio;
-	public bool IsObjectSetteled
+	public bool IsObjectSettled
 	{
 		get
 		{
-			return mbIsObjectSetelled;
+			return mbIsObjectSettled;
 		}
 		set
 		{
-			mbIsObjectSetelled = value;
+			mbIsObjectSettled = value;
 		}
 	}
 
@@ -49,7 +49,7 @@ public class TileManager : MonoBehaviour
 		mGameManager = GameObject.Find ("GameManager").GetComponent<GameManager> ();
 
 		mlMatchingObjects = new List<GameObject> ();
-		mlMachingObjectID = new List<int> ();
+		mlMatchingObjectID = new List<int> ();
 		mlPrevMatchingObjectID=new List<int>(); 
 
 		// Both matrices are indexed [row, column] with row 0 at the bottom; a block centred at (x
@@ -59,7 +59,7 @@ public class TileManager : MonoBehaviour
 		mbTileMatrix = new bool[_iNumberOfRow, _iNumberOfColoumn];
 		marrHorizontalShift = new byte[_iNumberOfColoumn];
 		miObjectCount = 0;
-		mbIsObjectSetelled = true;
+		mbIsObjectSettled = true;
 		GameObject objBG = null;
 		for (byte j = 0; j < _iNumberOfRow; j++) {
 						for (byte i = 0; i < _iNumberOfColoumn; i++) {
@@ -89,10 +89,10 @@ public class TileManager : MonoBehaviour
 
 	bool mbSettleObjectsVertical;
 	bool mbSettleObjectsHorizontal;
-	bool mbIsObjectSetelled;
+	bool mbIsObjectSettled;
 
 	List<GameObject> mlMatchingObjects;
-	List<int> mlMachingObjectID;
+	List<int> mlMatchingObjectID;
 	List<int> mlPrevMatchingObjectID;
 
 
@@ -163,7 +163,7 @@ public class TileManager : MonoBehaviour
 							if (objCount == miObjectCount) {
 								RefreshTileMatrixAndObjectMatrix ();
 								mbSettleObjectsHorizontal = false;
-								mbIsObjectSetelled = true;
+								mbIsObjectSettled = true;
 								CheckMatchPossibleOrNot ();
 							}
 
@@ -219,7 +219,7 @@ public class TileManager : MonoBehaviour
 			return;
 		}
 		
-		mlMachingObjectID.Add (scrGamePlayObject.ObjectID);
+		mlMatchingObjectID.Add (scrGamePlayObject.ObjectID);
 		mlMatchingObjects.Add (mObjectMatrix [byY, byX]);
 		
 		SearchPattern (byY, byX);
@@ -227,7 +227,7 @@ public class TileManager : MonoBehaviour
 		if (mlMatchingObjects.Count >= 2) {
 			bool bAlreadyClicked = false;
 			
-			foreach (int mlPrevobj in mlMachingObjectID) {
+			foreach (int mlPrevobj in mlMatchingObjectID) {
 				if (mlPrevMatchingObjectID.Contains (mlPrevobj)) {
 					bAlreadyClicked = true;
 					break;
@@ -242,13 +242,13 @@ public class TileManager : MonoBehaviour
 		
 		// The current group becomes the remembered selection for the next tap's comparison.
 		mlPrevMatchingObjectID.Clear ();
-		for (int i = 0; i < mlMachingObjectID.Count; i++) {
-			mlPrevMatchingObjectID.Add (mlMachingObjectID [i]);
+		for (int i = 0; i < mlMatchingObjectID.Count; i++) {
+			mlPrevMatchingObjectID.Add (mlMatchingObjectID [i]);
 		}
 		
 		mlMatchingObjects.Clear ();
 		
-		mlMachingObjectID.Clear ();
+		mlMatchingObjectID.Clear ();
 	}
 
 	/// <summary>
@@ -352,34 +352,34 @@ public class TileManager : MonoBehaviour
 		if (piRow > 0 & piRow <= _iNumberOfRow - 1 && piCol >= 0 && piCol <= _iNumberOfColoumn - 1 && mObjectMatrix [piRow - 1, piCol] && mObjectMatrix [piRow - 1, piCol].GetComponent<GamePlayObject> ().ObjectType == iTypeTouched) {
 			scrGamePlayObject = mObjectMatrix [piRow - 1, piCol].GetComponent<GamePlayObject> ();
 			
-			if (!mlMachingObjectID.Exists (element => element == scrGamePlayObject.ObjectID)) {
+			if (!mlMatchingObjectID.Exists (element => element == scrGamePlayObject.ObjectID)) {
 				mlMatchingObjects.Add (mObjectMatrix [piRow - 1, piCol]);
-				mlMachingObjectID.Add (scrGamePlayObject.ObjectID);
+				mlMatchingObjectID.Add (scrGamePlayObject.ObjectID);
 				SearchPattern ((byte)(piRow - 1), piCol);
 			}
 		}
 		if (piRow >= 0 & piRow < _iNumberOfRow - 1 && piCol >= 0 && piCol <= _iNumberOfColoumn - 1 && mObjectMatrix [piRow + 1, piCol] && mObjectMatrix [piRow + 1, piCol].GetComponent<GamePlayObject> ().ObjectType == iTypeTouched) {
 			scrGamePlayObject = mObjectMatrix [piRow + 1, piCol].GetComponent<GamePlayObject> ();
-			if (!mlMachingObjectID.Exists (element => element == scrGamePlayObject.ObjectID)) {
+			if (!mlMatchingObjectID.Exists (element => element == scrGamePlayObject.ObjectID)) {
 				mlMatchingObjects.Add (mObjectMatrix [piRow + 1, piCol]);
-				mlMachingObjectID.Add (scrGamePlayObject.ObjectID);
+				mlMatchingObjectID.Add (scrGamePlayObject.ObjectID);
 				SearchPattern ((byte)(piRow + 1), piCol);
 			}
 		}
 		if (piCol > 0 & piCol <= _iNumberOfColoumn - 1 && piRow >= 0 && piRow <= _iNumberOfRow - 1 && mObjectMatrix [piRow, piCol - 1] && mObjectMatrix [piRow, piCol - 1].GetComponent<GamePlayObject> ().ObjectType == iTypeTouched) {
 			scrGamePlayObject = mObjectMatrix [piRow, piCol - 1].GetComponent<GamePlayObject> ();
-			if (!mlMachingObjectID.Exists (element => element == scrGamePlayObject.ObjectID)) {
+			if (!mlMatchingObjectID.Exists (element => element == scrGamePlayObject.ObjectID)) {
 				
 				mlMatchingObjects.Add (mObjectMatrix [piRow, piCol - 1]);
-				mlMachingObjectID.Add (scrGamePlayObject.ObjectID);
+				mlMatchingObjectID.Add (scrGamePlayObject.ObjectID);
 				SearchPattern (piRow, (byte)(piCol - 1));
 			}
 		}
 		if (piCol >= 0 & piCol < _iNumberOfColoumn - 1 && piRow >= 0 && piRow <= _iNumberOfRow - 1 && mObjectMatrix [piRow, piCol + 1] && mObjectMatrix [piRow, piCol + 1].GetComponent<GamePlayObject> ().ObjectType == iTypeTouched) {
 			scrGamePlayObject = mObjectMatrix [piRow, piCol + 1].GetComponent<GamePlayObject> ();
-			if (!mlMachingObjectID.Exists (element => element == scrGamePlayObject.ObjectID)) {
+			if (!mlMatchingObjectID.Exists (element => element == scrGamePlayObject.ObjectID)) {
 				mlMatchingObjects.Add (mObjectMatrix [piRow, piCol + 1]);
-				mlMachingObjectID.Add (scrGamePlayObject.ObjectID);
+				mlMatchingObjectID.Add (scrGamePlayObject.ObjectID);
 				SearchPattern (piRow, (byte)(piCol + 1));
 			}
 		}
@@ -483,7 +483,7 @@ public class TileManager : MonoBehaviour
 		} else {
 			//Vertical Setteling 
 			mbSettleObjectsVertical = true;
-			mbIsObjectSetelled = false;
+			mbIsObjectSettled = false;
 		}
 	}
 
@@ -544,7 +544,7 @@ public class TileManager : MonoBehaviour
 	{
 		mbSettleObjectsVertical = false;
 		mbSettleObjectsHorizontal = false;
-		mbIsObjectSetelled = true;
+		mbIsObjectSettled = true;
 		mlPrevMatchingObjectID.Clear ();
 	}
 }

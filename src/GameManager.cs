@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour {
         // and popups, pauses and results clear that flag.
         if (mbEditMode)
         {
-            MouseAndTouchHandleInEditModeNew();
+            MouseHandleInEditMode();
         }
         else if (mbIsGamePlayActive)
         {
@@ -425,7 +425,7 @@ public class GameManager : MonoBehaviour {
     /// Mouse editing. A click on a placed object deletes it. A click on a palette object selects
     /// that colour. A click on empty board places a copy of the selected colour.
     /// </summary>
-    private void MouseAndTouchHandleInEditModeNew()
+    private void MouseHandleInEditMode()
     {
         if (Input.GetMouseButtonDown(0))
         {
@@ -756,11 +756,11 @@ public class GameManager : MonoBehaviour {
             DataHandler.SetLevelAchievedScore((byte)(i + 1), 0);
         }
 
-        InstantiateGameOverPopupNew();
+        InstantiateGameOverPopup();
 
         // The in-scene game-over popup shows for one second before the game-over screen opens.
         yield return new WaitForSeconds(1f);
-        InstantiateGameOverPopUp();
+        InstantiateGameOverScreen();
     }
 
     /// <summary>
@@ -855,7 +855,7 @@ public class GameManager : MonoBehaviour {
         tempObj.GetComponent<ScreenManager>().defaultScreen = "GamePausedScreen";
     }
 
-    public void InstantiateGameOverPopUp()
+    public void InstantiateGameOverScreen()
     {
         if (DataHandler.GetSoundStatus())
         {
@@ -966,7 +966,7 @@ public class GameManager : MonoBehaviour {
                 new Vector3(mv2posCamera.x, mv2posCamera.y, -1), Quaternion.identity);
     }
 
-    private void InstantiateGameOverPopupNew()
+    private void InstantiateGameOverPopup()
     {
         Instantiate(_oGameOverPopUp,
                 new Vector3(mv2posCamera.x, mv2posCamera.y, -1), Quaternion.identity);

@@ -23,7 +23,7 @@ public class PlayAudio : MonoBehaviour
     /// <summary>
     /// Does nothing while sound is switched off.
     /// </summary>
-    public void PlaySound_newStyle(AudioClip clip)
+    public void PlaySound(AudioClip clip)
     {
         if (!DataHandler.GetSoundStatus())
         {
@@ -52,47 +52,47 @@ public class PlayAudio : MonoBehaviour
 
     public void PlayClickSound()
     {
-        PlaySound_newStyle(_aClick);
+        PlaySound(_aClick);
 
     }
     public void PlayGameOverSound()
     {
-        PlaySound_newStyle(_aGameOver);
+        PlaySound(_aGameOver);
 
     }
     public void PlayLevelClearedSound()
     {
-        PlaySound_newStyle(_aLevelCleared);
+        PlaySound(_aLevelCleared);
     }
     public void PlayLevelClearedCrackerSound()
     {
-        PlaySound_newStyle(_aLevelClearedCracker);
+        PlaySound(_aLevelClearedCracker);
     }
     public void PlayObjectDestroySoundLow()
     {
-        PlaySound_newStyle(_aObjectDestroyLow);
+        PlaySound(_aObjectDestroyLow);
     }
     public void PlayObjectDestroySoundMedium()
     {
-        PlaySound_newStyle(_aObjectDestroyMedium);
+        PlaySound(_aObjectDestroyMedium);
     }
     public void PlayObjectDestroySoundHigh()
     {
-        PlaySound_newStyle(_aObjectDestroyHigh);
+        PlaySound(_aObjectDestroyHigh);
     }
     public void PlayPowerupSound()
     {
-        PlaySound_newStyle(_aPowerUp);
+        PlaySound(_aPowerUp);
     }
     /*
 	 * This cast is called when user selects a group of objects
 	 * */
     public void PlayObjectSelectionSound()
     {
-        PlaySound_newStyle(_aObjectSelection);
+        PlaySound(_aObjectSelection);
     }
     public void PlayFinalBreakingSound()
     {
-        PlaySound_newStyle(_aFinalBreaking);
+        PlaySound(_aFinalBreaking);
     }
 }

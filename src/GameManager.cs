@@ -436,12 +436,12 @@ public class GameManager : MonoBehaviour {
             {
                 if (col2d.tag == "Object")
                 {
-                    GameObject flashTile = col2d.gameObject;
-                    print(flashTile.name);
+                    GameObject clickedObject = col2d.gameObject;
+                    print(clickedObject.name);
                     // The cell is cleared using the click point rather than the object's position.
                     // Both fall in the same cell because objects are centred in their cells.
                     mTileManager.SetTileStatus(temp.x, temp.y, false, null);
-                    Destroy(flashTile);
+                    Destroy(clickedObject);
                 }
                 else if (col2d.tag == "TempObject")
                 {

@@ -344,18 +344,18 @@ public class LevelManager : MonoBehaviour
             xmlLevelDoc.LoadXml(PlayerPrefs.GetString("SavedLevel"));
             // Retrieve the root element and the target score for platform
             XmlNode xmlRootNode = xmlLevelDoc.DocumentElement;
-            uint uiCurrentLevel, ultargetScore, ulCurrentScore;
+            uint uiCurrentLevel, uiTargetScore, uiCurrentScore;
             // Root attributes by position: 0 levelNumber, 1 targetScore, 2 currentScore.
             uint.TryParse(xmlRootNode.Attributes[0].Value, out uiCurrentLevel);
-            uint.TryParse(xmlRootNode.Attributes[1].Value, out ultargetScore);
-            uint.TryParse(xmlRootNode.Attributes[2].Value, out ulCurrentScore);
+            uint.TryParse(xmlRootNode.Attributes[1].Value, out uiTargetScore);
+            uint.TryParse(xmlRootNode.Attributes[2].Value, out uiCurrentScore);
 
             // The cast keeps the low 8 bits, so 256 becomes 0.
             mGameManager.CurrentLevel = (byte)(uiCurrentLevel);
             print("Current Level2" + uiCurrentLevel);
 
-            mGameManager.TargetScore = ultargetScore;
-            mGameManager.LevelScore = ulCurrentScore;
+            mGameManager.TargetScore = uiTargetScore;
+            mGameManager.LevelScore = uiCurrentScore;
 
 
             XmlNodeList xmlNodes = xmlLevelDoc.GetElementsByTagName("Object");

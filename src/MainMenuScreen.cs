@@ -15,7 +15,7 @@ public class MainMenuScreen : GUIItemsManager {
 
 	public Texture2D 	_tContinueDisableButton;							// continue disable texture in asset
 	
-	GUIText		_gtHighScore;
+	GUIText		mgtHighScore;
 	GameObject	mObjContinueButton;
 	GameObject	mObjAdsRemoveButton;
 	GameObject	moSoundButton;
@@ -67,7 +67,7 @@ public class MainMenuScreen : GUIItemsManager {
 		
 		mObjContinueButton = transform.Find("ContinueButton").gameObject;
 		
-		_gtHighScore = transform.Find("HighScoreText").guiText;
+		mgtHighScore = transform.Find("HighScoreText").guiText;
 		
 		moSoundButton = transform.Find("SoundToggleButton").gameObject;
 		mscrSoundToggleButton = moSoundButton.GetComponent<GUIToggleButton>();
@@ -385,7 +385,7 @@ public class MainMenuScreen : GUIItemsManager {
 	//=================================================================================================================================
 	private void UpdateHighScoreText()
 	{
-		_gtHighScore.text = string.Empty + DataHandler.GetLevelBestScore();
+		mgtHighScore.text = string.Empty + DataHandler.GetLevelBestScore();
 	}
 	
 	//=================================================================================================================================

@@ -227,8 +227,8 @@ public class TileManager : MonoBehaviour
 		if (mlMatchingObjects.Count >= 2) {
 			bool bAlreadyClicked = false;
 			
-			foreach (int mlPrevobj in mlMatchingObjectID) {
-				if (mlPrevMatchingObjectID.Contains (mlPrevobj)) {
+			foreach (int iObjectID in mlMatchingObjectID) {
+				if (mlPrevMatchingObjectID.Contains (iObjectID)) {
 					bAlreadyClicked = true;
 					break;
 				}

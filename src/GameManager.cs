@@ -479,8 +479,9 @@ public class GameManager : MonoBehaviour {
             }
             else if (miSelectedIndex != -1)
             {
-                // This editor allows a 10 by 10 grid, with cell index = floor of the coordinate.
-                if (temp.x >= 0 && temp.x < 10 && temp.y >= 0 && temp.y < 10)
+                // Only a click inside the board's grid places a block; its cell index is the floor of
+                // the coordinate.
+                if (temp.x >= 0 && temp.x < mTileManager.NumberOfColoumn && temp.y >= 0 && temp.y < mTileManager.NumberOfRows)
                 {
                     GameObject tempObj = (GameObject)Instantiate(_oObjects[miSelectedIndex],
                                     new Vector3((int)temp.x + 0.5f, (int)temp.y + 0.5f, 0),

@@ -58,9 +58,9 @@ public static class Scenes
 		scrGameManager._oBackGround = Make ("BackGround", null);
 		scrGameManager._iNumberOfLevels = 100;
 		scrGameManager._fObjectDestroyDelayOnLevelCOmplete = 0.1f;
-		scrGameManager._oObjects = new GameObject[6];
-		scrGameManager._oTempObjects = new GameObject[6];
-		for (int i = 0; i < 6; i++) {
+		scrGameManager._oObjects = new GameObject[marrBlockNames.Length];
+		scrGameManager._oTempObjects = new GameObject[marrBlockNames.Length];
+		for (int i = 0; i < marrBlockNames.Length; i++) {
 			scrGameManager._oObjects [i] = Block (i, "Object", mPrefabs, Vector3.zero);
 			scrGameManager._oObjects [i].AddComponent<GamePlayObject> ()._eType = (ObjectType)i;
 			scrGameManager._oTempObjects [i] = Block (i, "TempObject", null, new Vector3 (0.5f + 1.8f * i, -1.5f, 0));
@@ -77,7 +77,7 @@ public static class Scenes
 		scrGameManager._oLevelCompleteUp = ScalingPopUp ("LevelCleared");
 		scrGameManager._oGameOverPopUp = ScalingPopUp ("GameOver");
 		scrGameManager._oarrPopup = new GameObject[16];
-		for (int i = 0; i < 16; i++) {
+		for (int i = 0; i < scrGameManager._oarrPopup.Length; i++) {
 			PraisePopupAnimation scrAnimation = PopUp ("Praise" + (i + 4)).AddComponent<PraisePopupAnimation> ();
 			scrAnimation._fDy = 1.5f;
 			scrAnimation._fMoveSpeed = 1.5f;

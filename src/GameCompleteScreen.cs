@@ -59,7 +59,7 @@ public class GameCompleteScreen : GUIItemsManager {
 				ExternalInterfaceHandler.Instance.ExternalBackGroundAds = eEXTERNAL_BackGround_FullAds.Deactivate;
 				mGameManager._GameCompletePopup = false;
 			} else if (item.name == "Next") {
-				mGameManager.LoadLevelAfterDelay ();
+				mGameManager.LoadNextLevel ();
 				mGameManager.UpdateScore ();
 				// LevelStatus 1 is written on Next and on quit.
 				PlayerPrefs.SetInt("LevelStatus",1);

@@ -78,7 +78,7 @@ public class GameManager : MonoBehaviour {
 
 
     public bool IsGamePlayActive { get { return mbIsGamePlayActive; } set { mbIsGamePlayActive = value; } }
-    public bool IslevelComplete { get { return mbIsLevelComplete; } set { mbIsLevelComplete = value; } }
+    public bool IsLevelComplete { get { return mbIsLevelComplete; } set { mbIsLevelComplete = value; } }
     public bool IsGameOver { get { return mbIsGameOver; } set { mbIsGameOver = value; } }
     public byte CurrentLevel { get { return miCurrentLevel; } set { miCurrentLevel = value; } }
     public uint TargetScore { get { return miTargetScore; } set { miTargetScore = value; mstrTargetScore = string.Empty + miTargetScore; } }
@@ -737,7 +737,7 @@ public class GameManager : MonoBehaviour {
         }
     }
 
-    public void LoadLevelAfterDelay()
+    public void LoadNextLevel()
     {
         LoadLevel((byte)(miCurrentLevel + 1));
         UpdateScore();

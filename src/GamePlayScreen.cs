@@ -221,7 +221,7 @@ public class GamePlayScreen : GUIItemsManager {
 	    // The state is saved first. Score and completion are recorded only for a level that has
 	    // been won and whose result is still being shown; the best only when the score beats it.
 	    mGameManager.SaveCurrentLevelState();     
-		if(GameManager._IsGameRunning && mGameManager.IslevelComplete)
+		if(GameManager._IsGameRunning && mGameManager.IsLevelComplete)
 		{
 	        DataHandler.SetLevelAchievedScore(mGameManager.miCurrentLevel,(int)mGameManager.LevelScore);
 	        DataHandler.SetLevelCompleted(mGameManager.miCurrentLevel);
@@ -244,7 +244,7 @@ public class GamePlayScreen : GUIItemsManager {
 	        // OnApplicationQuit.
 	        mGameManager.SaveCurrentLevelState();
 			
-			if(GameManager._IsGameRunning && mGameManager.IslevelComplete)
+			if(GameManager._IsGameRunning && mGameManager.IsLevelComplete)
 			{
 		        DataHandler.SetLevelAchievedScore(mGameManager.miCurrentLevel,(int)mGameManager.LevelScore);
 		        DataHandler.SetLevelCompleted(mGameManager.miCurrentLevel);

@@ -27,7 +27,7 @@ public class PraisePopupAnimation : MonoBehaviour
 	
 	void Update () 
 	{
-		if(mGameManager.IsGamePlayActive || mGameManager.IslevelComplete || mGameManager.IsGameOver)
+		if(mGameManager.IsGamePlayActive || mGameManager.IsLevelComplete || mGameManager.IsGameOver)
 		{
 			// The target is measured from the start position, so the rise stops after _fDy even if
 			// the fade is slower.

@@ -313,7 +313,7 @@ public class JobTests : GameTest
     {
         NewGame();
         Game.CurrentLevel = 25;
-        Game.LoadLevelAfterDelay();
+        Game.LoadNextLevel();
         Host.Frame();
         Assert.Equal("83500", Text("GamePlayScreen", "TargetText"));
         Assert.Equal(60, GameObject.FindGameObjectsWithTag("Object").Length);

@@ -57,12 +57,13 @@ static class Program
         if (arrBlocks.Length > 0 || GameObject.Find("TileBGParent"))
         {
             Camera camera = Camera.main;
+            TileManager scrTiles = GameObject.Find("TileManager").GetComponent<TileManager>();
             Console.WriteLine("board (tap a block at its column's X and its row's Y; lower case: highlighted):");
-            Console.WriteLine("  Y \\ X" + string.Concat(Enumerable.Range(0, 10).Select(i => ((int)camera.WorldToScreenPoint(new Vector3(i + 0.5f, 0, 0)).x).ToString().PadLeft(5))));
-            for (int iRow = 9; iRow >= 0; iRow--)
+            Console.WriteLine("  Y \\ X" + string.Concat(Enumerable.Range(0, scrTiles.NumberOfColoumn).Select(i => ((int)camera.WorldToScreenPoint(new Vector3(i + 0.5f, 0, 0)).x).ToString().PadLeft(5))));
+            for (int iRow = scrTiles.NumberOfRows - 1; iRow >= 0; iRow--)
             {
                 string strRow = ((int)camera.WorldToScreenPoint(new Vector3(0, iRow + 0.5f, 0)).y).ToString().PadLeft(6);
-                for (int iColumn = 0; iColumn < 10; iColumn++)
+                for (int iColumn = 0; iColumn < scrTiles.NumberOfColoumn; iColumn++)
                 {
                     GameObject oBlock = arrBlocks.FirstOrDefault(o => (int)o.transform.position.x == iColumn && (int)o.transform.position.y == iRow && o.transform.position.y >= 0);
                     strRow += "    " + (oBlock ? Letter(oBlock) : ".");
